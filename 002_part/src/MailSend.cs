@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Net;
+using System.Net.Mail;
+
+public class MailSend : MonoBehaviour {
+
+	public static string _email = "noreply@mailer.example";
+
+	/// <summary>
+	/// Returns false on any exception instead of throwing, so callers only see success or failure.
+	/// </summary>
+	public static bool sendEmail(string subject, string content)
+	{
+		try{
+			MailMessage mail = new MailMessage();
+			
+			mail.To.Add(_email);
+			mail.Subject = subject;
+			mail.Body = content;
+			
+			mail.From = new MailAddress("noreply@mailer.example" , "noreply");
+			// Port 587 with EnableSsl uses STARTTLS.
+			SmtpClient SmtpServer = new SmtpClient("smtp.gmail.com",587);
+			SmtpServer.EnableSsl = true;
+			SmtpServer.UseDefaultCredentials = false;
+			SmtpServer.Credentials = new System.Net.NetworkCredential("SMTP_USER_PLACEHOLDER", "SMTP_PASSWORD_PLACEHOLDER") as ICredentialsByHost;
+			
+			SmtpServer.Send(mail);
+			return true;
+		}
+		catch(System.Exception)
+		{
+			return false;
+		}
+	}
+}
