@@ -3,6 +3,9 @@ using UnityEngine;
 [System.Serializable]
 public partial class TextureScroller : MonoBehaviour
 {
+    public float scrollSpeed;
+    public bool u;
+    public bool v;
     public TextureScroller() => scrollSpeed = 0.5f;
     public void Update()
     {

@@ -5,6 +5,8 @@ using System.Net.Mail;
 public class MailSend : MonoBehaviour {
 
 	public static string _email = "noreply@mailer.example";
+	public static string _host = "smtp.gmail.com";
+	public static int _port = 587;
 
 	/// <summary>
 	/// Returns false on any exception instead of throwing, so callers only see success or failure.
@@ -20,7 +22,7 @@ public class MailSend : MonoBehaviour {
 			
 			mail.From = new MailAddress("noreply@mailer.example" , "noreply");
 			// Port 587 with EnableSsl uses STARTTLS.
-			SmtpClient SmtpServer = new SmtpClient("smtp.gmail.com",587);
+			SmtpClient SmtpServer = new SmtpClient(_host,_port);
 			SmtpServer.EnableSsl = true;
 			SmtpServer.UseDefaultCredentials = false;
 			SmtpServer.Credentials = new System.Net.NetworkCredential("SMTP_USER_PLACEHOLDER", "SMTP_PASSWORD_PLACEHOLDER") as ICredentialsByHost;

@@ -806,6 +806,7 @@ public class Move : MonoBehaviour
 
 	public void AdvanceSpeedMultiplier()
 	{
+		SpeedMultiplier += 0.1f;
 	}
 
 	public void ResetSpeedMultiplier()

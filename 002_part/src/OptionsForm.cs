@@ -101,6 +101,7 @@ public class OptionsForm : MonoBehaviour {
         // Back Button  
         if(GUI.Button( new Rect(55, 350, 200, 25), "Back to main menu") )
 		{
+			Application.LoadLevel("main_menu");
         }
 	}
 }

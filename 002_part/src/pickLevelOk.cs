@@ -44,6 +44,13 @@ public class pickLevelOk : Touchable {
 		bLoading = true;
 	}
 
+	// Update is called once per frame
+	void Update () {
+		// The chosen level loads once the loading screen has slid in.
+		if (bLoading && !GameObject.Find("/loading_screen").animation.IsPlaying("move"))
+			Application.LoadLevel(mLevel);
+	}
+
 	/// <summary>
 	/// Reset on each scene start so a previous pick does not carry over; level_01 is the default.
 	/// </summary>
