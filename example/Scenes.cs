@@ -257,6 +257,7 @@ public static class Scenes
         move.Characters = Enumerable.Range(1, 5).Select(i =>
         {
             var c = Engine.Asset(Obj("character_0" + i));
+            Add<MeshRenderer>(c).material.name = c.name;
             CartAnimation(c);
             return c;
         }).ToArray();
