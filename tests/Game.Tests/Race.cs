@@ -1,0 +1,45 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>Drives a level as a player does: skip the intro, answer the first question, wait for Go.</summary>
+public abstract class Race : Fresh
+{
+    protected static Move Cart => Script<Move>("Wagon");
+    protected static MoveBySpline Path => Script<MoveBySpline>("Wagon");
+    protected static CartAudio Sounds => Script<CartAudio>("Wagon");
+
+    protected static void SkipIntro() => Program.Tap(new Vector2(512, 384));
+
+    protected static void StartRace(string level = "level_01")
+    {
+        Load(level);
+        SkipIntro();
+        Run(0.5f);
+        Tap("answer_1");
+        Run(4.5f);
+    }
+
+    /// <summary>Taps the right answer of the question on the panel.</summary>
+    protected static void AnswerRight(bool right = true)
+    {
+        string text = GameObject.Find("question_text").guiText.text;
+        var question = LoadQuestions.Questions.Values.Cast<Question>().First(q => q.QuestionText == text);
+        int index = System.Array.FindIndex(question.Answers, a => a != null && a.Corect == right);
+        Run(0.5f);
+        Tap("answer_" + (index + 1));
+    }
+
+    /// <summary>Places a trigger zone with the given tag where the cart is.</summary>
+    protected static GameObject Zone(string tag)
+    {
+        var zone = new GameObject(tag) { tag = tag };
+        zone.transform.position = GameObject.Find("Wagon").transform.position;
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        return zone;
+    }
+
+    protected static void RunUntil(System.Func<bool> done, float seconds = 30)
+    {
+        for (int i = 0; i < seconds * 30 && !done(); i++) Engine.Step(Frame);
+    }
+}
