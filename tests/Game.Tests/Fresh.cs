@@ -38,10 +38,11 @@ public abstract class Fresh
     }
 
     /// <summary>Loads a scene as the game does and wakes it.</summary>
-    protected static void Load(string scene)
+    protected static void Load(string scene, Action before = null)
     {
         Application.LoadLevel(scene);
         Engine.Step(0);
+        before?.Invoke();
         Engine.Step(Frame);
     }
 

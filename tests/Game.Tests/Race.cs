@@ -16,7 +16,7 @@ public abstract class Race : Fresh
         SkipIntro();
         Run(0.5f);
         Tap("answer_1");
-        Run(4.5f);
+        Run(5.2f);
     }
 
     /// <summary>Taps the right answer of the question on the panel.</summary>

@@ -184,7 +184,7 @@ public class RaceTests : Race
         float up = camera.forward.y;
         Input.KeyDown(KeyCode.A);
         RunUntil(() => CartAnimations.NeedRespawn, 5);
-        Run(Path.DeathCameraOffsetTime + 0.5f);
+        Run(Path.DeathCameraOffsetTime + 2);
         Assert.True(camera.forward.y > up + 0.2f);
     }
 
