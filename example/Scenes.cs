@@ -268,7 +268,7 @@ public static class Scenes
         Add<CartAnimations>(wagon).timeToDeath = 2;
         var audio = Add<CartAudio>(wagon);
         foreach (var f in typeof(CartAudio).GetFields().Where(f => f.FieldType == typeof(AudioSource)))
-            f.SetValue(audio, Add<AudioSource>(Obj(f.Name, wagon.transform)));
+            f.SetValue(audio, Add<AudioSource>(Obj("sound_" + f.Name, wagon.transform)));
         Add<CollectItems>(wagon);
         CartAnimation(Obj("wagonik", wagon.transform));
         Obj("crazy_profesor_roller_anim", wagon.transform);

@@ -4,20 +4,6 @@ using Xunit;
 
 public class QuizTests : Race
 {
-    /// <summary>Starts the race with only the named items on the track.</summary>
-    static void StartWithItems(params string[] kept)
-    {
-        Load("level_01", () =>
-        {
-            foreach (Collectable c in UnityEngine.Object.FindObjectsOfType(typeof(Collectable)))
-                c.gameObject.SetActive(kept.Contains(c.name));
-        });
-        SkipIntro();
-        Run(0.5f);
-        Tap("answer_1");
-        Run(5.2f);
-    }
-
     static TextMesh VisibleLabel() => UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)).Cast<TextMesh>()
         .SingleOrDefault(t => t.name == "PointsLabel(Clone)" && t.renderer.material.color.a > 0);
 

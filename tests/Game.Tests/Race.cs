@@ -1,4 +1,5 @@
 using System.Linq;
+
 using UnityEngine;
 
 /// <summary>Drives a level as a player does: skip the intro, answer the first question, wait for Go.</summary>
@@ -13,6 +14,20 @@ public abstract class Race : Fresh
     protected static void StartRace(string level = "level_01")
     {
         Load(level);
+        SkipIntro();
+        Run(0.5f);
+        Tap("answer_1");
+        Run(5.2f);
+    }
+
+    /// <summary>Starts the race with only the named items on the track.</summary>
+    protected static void StartWithItems(params string[] kept)
+    {
+        Load("level_01", () =>
+        {
+            foreach (Collectable c in UnityEngine.Object.FindObjectsOfType(typeof(Collectable)))
+                c.gameObject.SetActive(kept.Contains(c.name));
+        });
         SkipIntro();
         Run(0.5f);
         Tap("answer_1");
