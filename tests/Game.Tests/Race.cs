@@ -1,5 +1,4 @@
 using System.Linq;
-
 using UnityEngine;
 
 /// <summary>Drives a level as a player does: skip the intro, answer the first question, wait for Go.</summary>
@@ -11,9 +10,9 @@ public abstract class Race : Fresh
 
     protected static void SkipIntro() => Program.Tap(new Vector2(512, 384));
 
-    protected static void StartRace(string level = "level_01")
+    protected static void StartRace(string level = "level_01", System.Action before = null)
     {
-        Load(level);
+        Load(level, before);
         SkipIntro();
         Run(0.5f);
         Tap("answer_1");
@@ -21,18 +20,11 @@ public abstract class Race : Fresh
     }
 
     /// <summary>Starts the race with only the named items on the track.</summary>
-    protected static void StartWithItems(params string[] kept)
+    protected static void StartWithItems(params string[] kept) => StartRace("level_01", () =>
     {
-        Load("level_01", () =>
-        {
-            foreach (Collectable c in UnityEngine.Object.FindObjectsOfType(typeof(Collectable)))
-                c.gameObject.SetActive(kept.Contains(c.name));
-        });
-        SkipIntro();
-        Run(0.5f);
-        Tap("answer_1");
-        Run(5.2f);
-    }
+        foreach (Collectable c in UnityEngine.Object.FindObjectsOfType(typeof(Collectable)))
+            c.gameObject.SetActive(kept.Contains(c.name));
+    });
 
     /// <summary>Taps the right answer of the question on the panel.</summary>
     protected static void AnswerRight(bool right = true)
