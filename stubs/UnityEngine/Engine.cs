@@ -286,7 +286,6 @@ namespace UnityEngine
             }
             request = Send(message);
         }
-        public WWW(string url) : this(url, null, null) { }
 
         static async System.Threading.Tasks.Task<(string, string)> Send(HttpRequestMessage message)
         {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum EventType { MouseDown = 0, Repaint = 7 }
-    public enum TextAnchor { UpperLeft, MiddleLeft = 3, MiddleCenter = 4 }
+    public enum TextAnchor { MiddleLeft = 3, MiddleCenter = 4 }
     public enum FontStyle { Normal, Bold }
 
     public class Event
@@ -41,7 +41,7 @@ namespace UnityEngine
 
     public class GUISkin
     {
-        public GUIStyle label = new GUIStyle(), button = new GUIStyle(), textField = new GUIStyle(), box = new GUIStyle();
+        public GUIStyle label = new GUIStyle(), button = new GUIStyle(), textField = new GUIStyle();
         public GUISettings settings = new GUISettings();
     }
 

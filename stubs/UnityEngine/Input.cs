@@ -8,11 +8,10 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, A, D, W, R, LeftArrow, RightArrow, UpArrow, LeftControl, Space, Return, Escape }
+    public enum KeyCode { None, A, D, W, R, LeftArrow, RightArrow, LeftControl }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -21,7 +20,7 @@ namespace UnityEngine
     {
         static readonly List<Touch> touchList = new List<Touch>();
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static bool mouseHeld, mouseDown, mouseUp;
+        static bool mouseHeld, mouseDown;
 
         public static Touch[] touches => touchList.ToArray();
         public static int touchCount => touchList.Count;
@@ -31,7 +30,6 @@ namespace UnityEngine
         public static string inputString { get; set; } = "";
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
         public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
@@ -44,13 +42,13 @@ namespace UnityEngine
         public static void TouchDown(Vector2 position)
         {
             if (touchList.Count == 0) { mousePosition = position; mouseHeld = mouseDown = true; }
-            touchList.Add(new Touch { fingerId = touchList.Count, position = position, phase = TouchPhase.Began });
+            touchList.Add(new Touch { position = position, phase = TouchPhase.Began });
         }
         /// <summary>Host: every finger is lifted.</summary>
         public static void TouchUp()
         {
-            for (int i = 0; i < touchList.Count; i++) touchList[i] = new Touch { fingerId = i, position = touchList[i].position, phase = TouchPhase.Ended };
-            if (mouseHeld) { mouseHeld = false; mouseUp = true; }
+            for (int i = 0; i < touchList.Count; i++) touchList[i] = new Touch { position = touchList[i].position, phase = TouchPhase.Ended };
+            mouseHeld = false;
         }
         public static void KeyDown(KeyCode k) { if (held.Add(k)) down.Add(k); }
         public static void KeyUp(KeyCode k) { if (held.Remove(k)) up.Add(k); }
@@ -59,8 +57,8 @@ namespace UnityEngine
         {
             touchList.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touchList.Count; i++)
-                if (touchList[i].phase == TouchPhase.Began) touchList[i] = new Touch { fingerId = i, position = touchList[i].position, phase = TouchPhase.Stationary };
-            down.Clear(); up.Clear(); mouseDown = mouseUp = false; inputString = "";
+                if (touchList[i].phase == TouchPhase.Began) touchList[i] = new Touch { position = touchList[i].position, phase = TouchPhase.Stationary };
+            down.Clear(); up.Clear(); mouseDown = false; inputString = "";
         }
         internal static void Reset()
         {

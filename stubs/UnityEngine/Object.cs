@@ -203,7 +203,6 @@ namespace UnityEngine
         {
             if (target - position != Vector3.zero) rotation = Quaternion.LookRotation(target - position, worldUp);
         }
-        public void LookAt(Transform target) => LookAt(target.position);
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
