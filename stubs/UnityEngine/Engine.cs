@@ -45,7 +45,7 @@ namespace UnityEngine
             {
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy) { coroutines.Remove(c); continue; }
                 if (c.routine.Current is WWW w && !w.isDone) continue;
-                if (!Run(() => c.routine.MoveNext())) coroutines.Remove(c);
+                if (!Guard(() => c.routine.MoveNext())) coroutines.Remove(c);
             }
             foreach (var a in Live<Animation>().ToList()) a.Advance(Time.deltaTime);
             Each("LateUpdate");
@@ -116,10 +116,10 @@ namespace UnityEngine
                         .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
                 methods[key] = m;
             }
-            if (m != null) Run(() => m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null));
+            if (m != null) Guard(() => m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null));
         }
 
-        static bool Run(Func<bool> f)
+        static bool Guard(Func<bool> f)
         {
             try { return f(); }
             catch (Exception e)
@@ -130,7 +130,7 @@ namespace UnityEngine
                 return false;
             }
         }
-        static void Run(Action a) => Run(() => { a(); return true; });
+        static void Guard(Action a) => Guard(() => { a(); return true; });
 
         static void DestroyQueued()
         {
