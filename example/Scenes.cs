@@ -352,6 +352,10 @@ public static class Scenes
                 c.fRespawnTime = 3;
             }
 
+        var ambient = Obj("ambient");
+        Add<AudioSource>(ambient);
+        Add<EmiterVolume>(ambient);
+
         var zone = Obj("speed_zone", null, track[3].x, 0.4f, track[3].z);
         zone.tag = "ChangeSpeed";
         Add<BoxCollider>(zone).isTrigger = true;

@@ -22,6 +22,7 @@ public class RaceTests : Race
         Assert.Equal(0.6f, Sounds.Slow.volume);
         Assert.Equal(0.2f, Sounds.Fail.volume, 4);
         Assert.Equal(0.3f, GameObject.Find("Main Camera").audio.volume);
+        Assert.Equal(0.6f, GameObject.Find("ambient").audio.volume);
     }
 
     [Fact]
@@ -38,11 +39,15 @@ public class RaceTests : Race
     {
         Load("level_01");
         var alphas = new HashSet<float>();
+        float black = 1;
         for (int i = 0; i < 60; i++)
         {
             Engine.Step(Frame);
             alphas.Add(GUI.drawn.Single(d => d.text == "TAP THE SCREEN TO SKIP INTRO").alpha);
             Assert.False(CartAnimations.IsIdle());
+            float fade = GUI.drawn.Single(d => d.text == "black").alpha;
+            Assert.True(fade < black);
+            black = fade;
         }
         Assert.Equal(new HashSet<float> { 0, 1 }, alphas);
         Assert.True(GameObject.Find("InGameCamera").camera.enabled);
