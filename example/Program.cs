@@ -1,16 +1,20 @@
 // The start: plays the engine's part. Loads the first scene, runs frames and turns typed commands,
 // one a line, into the player's input.
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
 using Servers;
 using UnityEngine;
 
 public static class Program
 {
     const float Frame = 1 / 30f;
+    /// <summary>Set by the start: its frames keep to the clock, 30 a second.</summary>
+    static bool paced;
 
     public static void Main()
     {
@@ -25,6 +29,7 @@ public static class Program
         Application.SceneLoader = Scenes.Build;
         Application.LoadLevel("splash");
         Engine.Step(0);
+        paced = true;
         Console.WriteLine("Commands: tap NAME | tapat X Y | type TEXT | hold KEY | release KEY | tilt X | wait SECONDS | look | quit");
         string line;
         while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
@@ -41,8 +46,9 @@ public static class Program
         {
             case "tap":
                 var target = GameObject.Find(arg);
-                if (target == null || target.guiTexture == null && Camera.main == null) Console.WriteLine("Nothing named " + arg + " is on screen");
-                else Tap(ScreenPoint(target));
+                Vector2? point = target == null || target.guiTexture == null && Camera.main == null ? null : ScreenPoint(target);
+                if (point is not Vector2 p || !new Rect(0, 0, Screen.width, Screen.height).Contains(p)) Console.WriteLine("Nothing named " + arg + " is on screen");
+                else Tap(p);
                 break;
             case "tapat":
                 float[] xy = arg.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
@@ -50,22 +56,22 @@ public static class Program
                 break;
             case "type":
                 Input.inputString = arg;
-                Engine.Step(Frame);
+                Step();
                 break;
             case "hold":
                 Input.KeyDown(Enum.Parse<KeyCode>(arg, true));
-                Engine.Step(Frame);
+                Step();
                 break;
             case "release":
                 Input.KeyUp(Enum.Parse<KeyCode>(arg, true));
-                Engine.Step(Frame);
+                Step();
                 break;
             case "tilt":
                 Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0);
-                Engine.Step(Frame);
+                Step();
                 break;
             case "wait":
-                Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                for (int i = 0; i < Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 30); i++) Step();
                 break;
             case "look":
                 Look();
@@ -87,9 +93,18 @@ public static class Program
     public static void Tap(Vector2 point)
     {
         Input.TouchDown(point);
-        Engine.Step(Frame);
+        Step();
         Input.TouchUp();
+        Step();
+    }
+
+    /// <summary>One frame; in the start it takes a thirtieth of a second of the clock.</summary>
+    static void Step()
+    {
+        long start = Stopwatch.GetTimestamp();
         Engine.Step(Frame);
+        TimeSpan left = TimeSpan.FromSeconds(Frame) - Stopwatch.GetElapsedTime(start);
+        if (paced && left > TimeSpan.Zero) Thread.Sleep(left);
     }
 
     static bool OnScreen(Vector3 p) => p.x >= 0 && p.x <= 1 && p.y >= 0 && p.y <= 1;

@@ -332,7 +332,7 @@ public static class Scenes
         var meshes = new[] { new Mesh { name = "item_a" }, new Mesh { name = "item_b" }, new Mesh { name = "item_c" } };
         int item = 0;
         for (int i = 0; i < track.Length; i++)
-            foreach (float t in new[] { 0.4f, 0.6f })
+            foreach (float t in new[] { 0.4f, 0.45f, 0.5f, 0.55f, 0.6f })
             {
                 Vector3 p = Vector3.Lerp(track[i], track[(i + 1) % track.Length], t);
                 var g = Obj("item_" + item++, null, p.x, 0.4f, p.z);
@@ -356,10 +356,18 @@ public static class Scenes
         Add<AudioSource>(ambient);
         Add<EmiterVolume>(ambient);
 
-        var zone = Obj("speed_zone", null, track[3].x, 0.4f, track[3].z);
-        zone.tag = "ChangeSpeed";
+        Add<ChangeSpeed>(Zone("speed_zone", "ChangeSpeed", track[3])).Speed = 20;
+        Zone("loop_begin", "BeginLoop", track[8]);
+        Zone("loop_end", "EndLoop", track[11]);
+    }
+
+    /// <summary>A trigger on the track that the cart's Move reacts to by its tag.</summary>
+    static GameObject Zone(string name, string tag, Vector3 at)
+    {
+        var zone = Obj(name, null, at.x, 0.4f, at.z);
+        zone.tag = tag;
         Add<BoxCollider>(zone).isTrigger = true;
-        Add<ChangeSpeed>(zone).Speed = 20;
+        return zone;
     }
 
     static GameObject Answer(string name, Transform parent, float x, float y, Font font)

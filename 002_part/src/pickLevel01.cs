@@ -31,6 +31,7 @@ using UnityEngine;
 	{
 		show = true;
 		pickLevelOk.mLevel = "level_01";
+		pickLevelOk.clickedLevelHelper = 1;
 	}
 
     public override void OnTouch()

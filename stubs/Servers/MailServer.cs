@@ -21,7 +21,7 @@ using SmtpServer.Storage;
 
 namespace Servers
 {
-    public class MailServer : MessageStore, IDisposable
+    public class MailServer : IDisposable
     {
         public class Mail { public string From, Subject, Body; public string[] To; }
 
@@ -48,13 +48,23 @@ namespace Servers
                 .Endpoint(e => e.Endpoint(new IPEndPoint(IPAddress.Loopback, Port)).Certificate(Certificate))
                 .Build();
             var services = new ServiceProvider();
-            services.Add(this);
+            services.Add(new Store { Server = this });
             services.Add(new DelegatingUserAuthenticator((user, password) => true));
             var server = new SmtpServer.SmtpServer(options, services);
             server.StartAsync(stop.Token);
         }
 
-        public override Task<SmtpResponse> SaveAsync(ISessionContext context, IMessageTransaction transaction, ReadOnlySequence<byte> buffer, CancellationToken cancellationToken)
+        /// <summary>The package's message store; apart from the server, so that whatever it does with the
+        /// store after a message leaves the server running.</summary>
+        class Store : MessageStore
+        {
+            public MailServer Server;
+
+            public override Task<SmtpResponse> SaveAsync(ISessionContext context, IMessageTransaction transaction, ReadOnlySequence<byte> buffer, CancellationToken cancellationToken) =>
+                Task.FromResult(Server.Save(transaction, buffer));
+        }
+
+        SmtpResponse Save(IMessageTransaction transaction, ReadOnlySequence<byte> buffer)
         {
             string text = Encoding.UTF8.GetString(buffer.ToArray());
             int split = text.IndexOf("\r\n\r\n");
@@ -69,7 +79,7 @@ namespace Servers
             };
             Received.Enqueue(mail);
             Console.WriteLine("Mail server received: to " + string.Join(", ", mail.To) + ", subject " + mail.Subject);
-            return Task.FromResult(SmtpResponse.Ok);
+            return SmtpResponse.Ok;
         }
 
         public void Dispose() => stop.Cancel();

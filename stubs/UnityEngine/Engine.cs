@@ -90,11 +90,11 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var live = Live<Collider>().Where(c => c.enabled).ToList();
+            var live = Live<Collider>().Where(c => c.enabled).ToDictionary(c => c, c => c.bounds);
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var t in live.Where(c => c.isTrigger))
-                foreach (var o in live)
-                    if (o != t && o.gameObject != t.gameObject && !now.Contains((o, t)) && t.bounds.Intersects(o.bounds))
+            foreach (var t in live.Keys.Where(c => c.isTrigger))
+                foreach (var o in live.Keys)
+                    if (o != t && o.gameObject != t.gameObject && !now.Contains((o, t)) && live[t].Intersects(live[o]))
                         now.Add((t, o));
             foreach (var (a, b) in now)
             {

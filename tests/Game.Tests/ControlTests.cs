@@ -113,7 +113,8 @@ public class ControlTests : Race
     [Fact]
     public void LeaningTooLongThrowsTheCartOffAndAJumpResetsTheCount()
     {
-        StartRace();
+        Collectable.ItemsPerQuestion = 1000;
+        StartRace("level_01", NoLoops);
         Input.KeyDown(KeyCode.A);
         Run(1.5f);
         Program.Command("hold W");
@@ -145,6 +146,7 @@ public class ControlTests : Race
         Load("level_01", () =>
         {
             foreach (var item in UnityEngine.Object.FindObjectsOfType(typeof(Collectable))) ((Collectable)item).gameObject.SetActive(false);
+            NoLoops();
         });
         SkipIntro();
         Run(0.5f);

@@ -69,6 +69,12 @@ public class FormTests : Fresh
         Assert.Equal("test sub", mail.Subject);
         Assert.Equal(new[] { "", "" }, Fields);
         Assert.DoesNotContain("wrong email format", Labels);
+
+        Fill("Tester", "tester@example.com");
+        Click(210, 150);
+        Assert.Equal(2, server.Received.Count);
+        Assert.Equal(new[] { "tester@mailer.example" }, server.Received.Last().To);
+        Assert.Equal("test sub", server.Received.Last().Subject);
     }
 
     [Fact]

@@ -36,6 +36,7 @@ public class NewGameTests : Fresh
     [Fact]
     public void TheLevelLabelsShowTheScores()
     {
+        PlayerPrefs.SetInt("ScoreLevel1", 80);
         PlayerPrefs.SetInt("ScoreLevel2", 70);
         PlayerPrefs.SetInt("Score", 150);
         Load("main_menu");
@@ -43,6 +44,8 @@ public class NewGameTests : Fresh
         string[] labels = GUI.drawn.Select(d => d.text).ToArray();
         Assert.Contains("Level points: 70", labels);
         Assert.Contains("All points: 150", labels);
+        Tap("MainMenuContinue");
+        Assert.Contains("Level points: 80", GUI.drawn.Select(d => d.text));
     }
 
     [Fact]

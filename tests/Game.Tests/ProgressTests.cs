@@ -209,9 +209,13 @@ public class ProgressTests : Race
     public void ASecondRunOfTheStartFindsTheSavedProgress()
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
-        RunExample(folder, "wait 3.5", "tap MainMenuNewGame", "wait 1", "tap /new_game/text_field", "type Alice",
-            "tap newGameOK", "wait 1", "tap pickCharacter03", "tap pickCharacterOk");
+        var clock = Stopwatch.StartNew();
+        string first = RunExample(folder, "wait 3.5", "tap MainMenuNewGame", "wait 1", "tap /new_game/text_field", "type Alice",
+            "tap newGameOK", "wait 1", "tap pickCharacter03", "tap pickCharacterOk", "wait 1", "tap /newsletter_confirm/text_field/text_field",
+            "type alice@mail.example", "tap newsletterOk", "wait 1", "tap pickLevelOk", "wait 2");
+        Assert.True(clock.Elapsed.TotalSeconds > 8.5);
         Assert.True(File.Exists(System.IO.Path.Combine(folder, "playerprefs.txt")));
+        Assert.InRange(first.IndexOf("subscribed alice@mail.example"), 0, first.IndexOf("Level loaded: level_01"));
         string second = RunExample(folder, "wait 3.5", "tap MainMenuContinue");
         Assert.Contains("rudy", second.Split('\n').Select(l => l.Trim()));
         Directory.Delete(folder, true);

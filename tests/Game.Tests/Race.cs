@@ -26,6 +26,13 @@ public abstract class Race : Fresh
             c.gameObject.SetActive(kept.Contains(c.name));
     });
 
+    /// <summary>Takes the loop zones off the track, for leans that would reach them.</summary>
+    protected static void NoLoops()
+    {
+        GameObject.Find("loop_begin").SetActive(false);
+        GameObject.Find("loop_end").SetActive(false);
+    }
+
     /// <summary>Taps the right answer of the question on the panel.</summary>
     protected static void AnswerRight(bool right = true)
     {

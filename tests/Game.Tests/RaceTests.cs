@@ -184,7 +184,7 @@ public class RaceTests : Race
     [Fact]
     public void AFallTurnsTheCameraUp()
     {
-        StartRace();
+        StartRace("level_01", NoLoops);
         Transform camera = GameObject.Find("Main Camera").transform;
         float up = camera.forward.y;
         Input.KeyDown(KeyCode.A);
@@ -196,6 +196,7 @@ public class RaceTests : Race
     [Fact]
     public void ASpeedZoneSetsTheScaledSpeedAndACorrectAnswerRaisesIt()
     {
+        Collectable.ItemsPerQuestion = 1000;
         StartRace();
         RunUntil(() => Cart.MaxSpeed != 10, 5);
         Assert.Equal(18f, Cart.MaxSpeed, 3);
@@ -212,27 +213,27 @@ public class RaceTests : Race
     [Fact]
     public void LoopZonesBlockAndUnblockLeaning()
     {
+        Collectable.ItemsPerQuestion = 1000;
         StartRace();
-        var begin = Zone("BeginLoop");
-        Engine.Step(Frame);
-        UnityEngine.Object.Destroy(begin);
-        Input.KeyDown(KeyCode.A);
-        Engine.Step(Frame);
+        Transform cart = GameObject.Find("Wagon").transform;
+        float ToZone(string name) => Vector3.Distance(cart.position, GameObject.Find(name).transform.position);
+        RunUntil(() => ToZone("loop_begin") < 0.5f, 5);
+        Run(0.3f);
+        Assert.True(ToZone("loop_begin") > 3 && ToZone("loop_end") > 3);
+        Program.Command("hold A");
         Assert.False(CartAnimations.IsPlaying("left_out"));
-        Input.KeyUp(KeyCode.A);
-        Engine.Step(Frame);
+        Program.Command("release A");
 
-        Zone("EndLoop");
-        Engine.Step(Frame);
-        Input.KeyDown(KeyCode.A);
-        Engine.Step(Frame);
+        RunUntil(() => ToZone("loop_end") < 0.5f, 5);
+        Run(0.2f);
+        Program.Command("hold A");
         Assert.True(CartAnimations.IsPlaying("left_out"));
     }
 
     [Fact]
     public void SpeedZonesAreIgnoredDuringARespawn()
     {
-        StartRace();
+        StartRace("level_01", NoLoops);
         Input.KeyDown(KeyCode.A);
         RunUntil(() => CartAnimations.NeedRespawn, 5);
         Engine.Step(Frame);
@@ -264,17 +265,30 @@ public class RaceTests : Race
     [Fact]
     public void AWinEndsTheRaceALapLaterAndUnlocksTheNextLevelOnce()
     {
-        Collectable.ItemsPerQuestion = 1000;
         StartRace();
         int unlocked = Statistics.iLevelsUnlocked;
-        Statistics.IsSuccessful = true;
+        for (int i = 0; i < 3; i++)
+        {
+            RunUntil(() => Cart.IsPaused);
+            AnswerRight();
+        }
+        Assert.True(Statistics.IsSuccessful);
+        int won = Path.CurrentLap;
         RunUntil(() => Cart.RaceFinished);
-        Assert.Equal(2, Path.CurrentLap);
+        Assert.Equal(won + 1, Path.CurrentLap);
         Run(0.5f);
         Assert.Contains(GUI.drawn, d => d.text == "NEXT LEVEL UNLOCKED!!!");
         Assert.True(Sounds.LevelWon.isPlaying);
         Program.Tap(new Vector2(512, 384));
         Run(1);
         Assert.Equal(unlocked + 1, Statistics.iLevelsUnlocked);
+
+        AnswerRight();
+        Run(1.5f);
+        Assert.True(GameObject.Find("stars_3").guiTexture.enabled);
+        Assert.True(GameObject.Find("won").guiText.enabled);
+        Tap("next");
+        Assert.Equal("level_02", Application.loadedLevelName);
+        Assert.Equal(unlocked + 1, PlayerPrefs.GetInt("Levels"));
     }
 }

@@ -26,4 +26,12 @@ public class StartTests : Fresh
         Assert.Equal(-2f, GameObject.Find("/main_menu").animation["move"].speed);
         Assert.True(animationListener.CreditsEnabled);
     }
+
+    [Fact]
+    public void TheStartTapsOnlyWhatIsOnTheScreen()
+    {
+        Load("level_01");
+        Program.Command("tap next");
+        Assert.Equal("level_01", Application.loadedLevelName);
+    }
 }
