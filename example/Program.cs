@@ -71,7 +71,7 @@ public static class Program
                 Step();
                 break;
             case "wait":
-                for (int i = 0; i < Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 30); i++) Step();
+                for (int i = 0, frames = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 30); i < frames; i++) Step();
                 break;
             case "look":
                 Look();

@@ -362,7 +362,7 @@ public static class Scenes
     }
 
     /// <summary>A trigger on the track that the cart's Move reacts to by its tag.</summary>
-    static GameObject Zone(string name, string tag, Vector3 at)
+    public static GameObject Zone(string name, string tag, Vector3 at)
     {
         var zone = Obj(name, null, at.x, 0.4f, at.z);
         zone.tag = tag;

@@ -92,9 +92,9 @@ namespace UnityEngine
         {
             var live = Live<Collider>().Where(c => c.enabled).ToDictionary(c => c, c => c.bounds);
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var t in live.Keys.Where(c => c.isTrigger))
-                foreach (var o in live.Keys)
-                    if (o != t && o.gameObject != t.gameObject && !now.Contains((o, t)) && live[t].Intersects(live[o]))
+            foreach (var (t, tBounds) in live.Where(kv => kv.Key.isTrigger))
+                foreach (var (o, oBounds) in live)
+                    if (o != t && o.gameObject != t.gameObject && !now.Contains((o, t)) && tBounds.Intersects(oBounds))
                         now.Add((t, o));
             foreach (var (a, b) in now)
             {

@@ -43,15 +43,6 @@ public abstract class Race : Fresh
         Tap("answer_" + (index + 1));
     }
 
-    /// <summary>Places a trigger zone with the given tag where the cart is.</summary>
-    protected static GameObject Zone(string tag)
-    {
-        var zone = new GameObject(tag) { tag = tag };
-        zone.transform.position = GameObject.Find("Wagon").transform.position;
-        zone.AddComponent<BoxCollider>().isTrigger = true;
-        return zone;
-    }
-
     protected static void RunUntil(System.Func<bool> done, float seconds = 30)
     {
         for (int i = 0; i < seconds * 30 && !done(); i++) Engine.Step(Frame);

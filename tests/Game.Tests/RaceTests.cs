@@ -238,7 +238,7 @@ public class RaceTests : Race
         RunUntil(() => CartAnimations.NeedRespawn, 5);
         Engine.Step(Frame);
         Assert.Equal(0f, Cart.MaxSpeed);
-        Zone("ChangeSpeed").AddComponent<ChangeSpeed>().Speed = 30;
+        Scenes.Zone("speed_zone", "ChangeSpeed", GameObject.Find("Wagon").transform.position).AddComponent<ChangeSpeed>().Speed = 30;
         Engine.Step(Frame);
         Assert.Equal(0f, Cart.MaxSpeed);
     }
