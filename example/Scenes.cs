@@ -357,7 +357,12 @@ public static class Scenes
         Add<EmiterVolume>(ambient);
 
         Add<ChangeSpeed>(Zone("speed_zone", "ChangeSpeed", track[3])).Speed = 20;
-        Zone("loop_begin", "BeginLoop", track[8]);
+        // The loop's box covers the track from point 8 to point 10, so OnTriggerStay blocks all through the loop.
+        // It stops short of loop_end: a cart touching both would have each lean cut off by the next Block.
+        var loop = Zone("loop_begin", "BeginLoop", track[8]).GetComponent<BoxCollider>();
+        float depth = TrackRadius + track[8].z;
+        loop.center = new Vector3((track[10].x - track[8].x) / 2, 0, -depth / 2);
+        loop.size = new Vector3(track[10].x - track[8].x, 1, depth + 1);
         Zone("loop_end", "EndLoop", track[11]);
     }
 

@@ -224,10 +224,24 @@ public class RaceTests : Race
         Assert.False(CartAnimations.IsPlaying("left_out"));
         Program.Command("release A");
 
-        RunUntil(() => ToZone("loop_end") < 0.5f, 5);
-        Run(0.2f);
+        ShowQuestion.OnShow();
+        AnswerRight();
+        Program.Command("hold A");
+        Assert.False(CartAnimations.IsPlaying("left_out"));
+        Program.Command("release A");
+        Tap("pause");
+        Run(1.1f);
+        Tap("resume");
+        Run(1.1f);
+        Program.Command("hold A");
+        Assert.False(CartAnimations.IsPlaying("left_out"));
+        Program.Command("release A");
+
+        RunUntil(() => ToZone("loop_end") < 2f, 5);
         Program.Command("hold A");
         Assert.True(CartAnimations.IsPlaying("left_out"));
+        RunUntil(() => CartAnimations.NeedRespawn, 2.5f);
+        Assert.True(CartAnimations.NeedRespawn);
     }
 
     [Fact]
