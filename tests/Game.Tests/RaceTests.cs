@@ -217,25 +217,25 @@ public class RaceTests : Race
         StartRace();
         Transform cart = GameObject.Find("Wagon").transform;
         float ToZone(string name) => Vector3.Distance(cart.position, GameObject.Find(name).transform.position);
+        void LeanIsRefused()
+        {
+            Program.Command("hold A");
+            Assert.False(CartAnimations.IsPlaying("left_out"));
+            Program.Command("release A");
+        }
         RunUntil(() => ToZone("loop_begin") < 0.5f, 5);
         Run(0.3f);
         Assert.True(ToZone("loop_begin") > 3 && ToZone("loop_end") > 3);
-        Program.Command("hold A");
-        Assert.False(CartAnimations.IsPlaying("left_out"));
-        Program.Command("release A");
+        LeanIsRefused();
 
         ShowQuestion.OnShow();
         AnswerRight();
-        Program.Command("hold A");
-        Assert.False(CartAnimations.IsPlaying("left_out"));
-        Program.Command("release A");
+        LeanIsRefused();
         Tap("pause");
         Run(1.1f);
         Tap("resume");
         Run(1.1f);
-        Program.Command("hold A");
-        Assert.False(CartAnimations.IsPlaying("left_out"));
-        Program.Command("release A");
+        LeanIsRefused();
 
         RunUntil(() => ToZone("loop_end") < 2f, 5);
         Program.Command("hold A");
