@@ -73,7 +73,7 @@ public static class Scenes
         var camera = MainCamera(0, 0, -10);
         Add<InputManager>(camera.gameObject);
         var gui = Add<newGameGui>(camera.gameObject);
-        gui.mStyle.font = gui.inputStyle.font = gui.smallFont = gui.regularFont = gui.largeFont = Font("menu");
+        gui.smallFont = gui.regularFont = gui.largeFont = Font("menu");
         gui.smallFontInput = gui.regularFontInput = gui.largeFontInput = Font("menu");
 
         foreach (var n in new[] { "Menu_Appear", "Menu_Click", "Menu_Back", "Menu_Select" }) Add<AudioSource>(Obj(n));
@@ -349,7 +349,6 @@ public static class Scenes
                 c.textMesh = labelText;
                 c.powerUpMesh = c.powerDownMesh = meshes;
                 c.PowerupPoints = new[] { 10, 20, 30 };
-                c.fRespawnTime = 3;
             }
 
         var ambient = Obj("ambient");

@@ -154,12 +154,13 @@ public class Collectable : MonoBehaviour {
             changeMesh = false;
         }
 
-        // Hidden or non-collidable means collected; the timer counts toward respawn.
+        // Hidden or non-collidable means collected; the timer counts toward respawn, which waits
+        // until the label has flown to the score.
         if (!gameObject.renderer.enabled || !gameObject.collider.enabled)
         {
             fRespawnTimer += Time.deltaTime;
 
-            if (fRespawnTimer > fRespawnTime)
+            if (fRespawnTimer > fRespawnTime && (!IsCollected || fCountDownTimer >= 1.5f))
             {
                 fRespawnTimer = 0.0f;
 

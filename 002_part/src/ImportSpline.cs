@@ -126,8 +126,9 @@ public class ImportSpline : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Order matters: rotate, scale, translate, then add YAxisOffset. The vertices become world
-	/// positions.
+	/// Order matters: scale, rotate, translate, then add YAxisOffset. The vertices become world
+	/// positions. With DoubleSpline, StartPoint, ReverseTrack and CloseTrack work on each half
+	/// (waypoints, then rotations) on its own.
 	/// </summary>
 	private Vector3[] GetPoints(Mesh mMesh)
 	{
@@ -136,16 +137,18 @@ public class ImportSpline : MonoBehaviour
 		// Convert to an absolute value
 		for(int i = 0 ; i < tPoints.Length; i++)
 		{
-			tPoints[i] = this.transform.rotation * tPoints[i];
 			tPoints[i].x *= this.transform.localScale.x;
 			tPoints[i].y *= this.transform.localScale.y;
 			tPoints[i].z *= this.transform.localScale.z;
+			tPoints[i] = this.transform.rotation * tPoints[i];
 			tPoints[i] += this.transform.position;
 			tPoints[i].y += YAxisOffset;
 		}
 		
+		int half = DoubleSpline ? tPoints.Length / 2 : tPoints.Length;
+		
 		// Set Waypoint
-		if (StartPoint < 0 || StartPoint >= tPoints.Length)
+		if (StartPoint < 0 || StartPoint >= half)
 		{
 			// StartPoint is reset before throwing so a later call does not fail again.
 			int tempWpt = StartPoint;
@@ -161,13 +164,16 @@ public class ImportSpline : MonoBehaviour
 			int p;
 			int k;
 			
-			int length = tPoints.Length;
+			int length = half;
 			
-			for (p = StartPoint, k = 0; p < length; p++, k++)
-				tPoints[k] = tempPoints[p];
+			for (int o = 0; o + length <= tPoints.Length; o += length)
+			{
+				for (p = StartPoint, k = 0; p < length; p++, k++)
+					tPoints[o + k] = tempPoints[o + p];
 				
-			for (p = 0; p < StartPoint; p++, k++)
-				tPoints[k] = tempPoints[p];	
+				for (p = 0; p < StartPoint; p++, k++)
+					tPoints[o + k] = tempPoints[o + p];	
+			}
 		}
 		
 		// If reversed is enabled, then reverse direction
@@ -175,23 +181,25 @@ public class ImportSpline : MonoBehaviour
 		{
 			Vector3[] tempPoints = (Vector3[])tPoints.Clone();
 			
-			int length = tPoints.Length;
+			int length = half;
 			
+			for (int o = 0; o + length <= tPoints.Length; o += length)
 			for (int i = 0; i < length; i++)
-				tPoints[i] = tempPoints[length - 1 - i];
+				tPoints[o + i] = tempPoints[o + length - 1 - i];
 		}
 		
 		// If closed track is enabled, then close the track
 		if (CloseTrack)
 		{
-			// Repeats the first point at the end, so the length grows by one. With DoubleSpline,
-			// 10 points become 11 and the split throws.
-			Vector3[] tempPoints = new Vector3[tPoints.Length + 1];
+			// Repeats the first point at the end of each half, so each half grows by one. With
+			// DoubleSpline, 10 points become 12.
+			Vector3[] tempPoints = new Vector3[tPoints.Length + tPoints.Length / half];
 			
 			for (int i = 0; i < tPoints.Length; i++)
-				tempPoints[i] = tPoints[i];
+				tempPoints[i + i / half] = tPoints[i];
 			
-			tempPoints[tPoints.Length] = tPoints[0];
+			for (int o = 0; o + half <= tPoints.Length; o += half)
+				tempPoints[o + o / half + half] = tPoints[o];
 			tPoints = (Vector3[])tempPoints.Clone();
 		}
 		// Overwrites the inspector value with the real count, including any closing point.

@@ -44,7 +44,8 @@ public class LoadQuestions : MonoBehaviour {
 			return;
 		Debug.Log("Load");
 		
-		TextAsset txtAsset = (TextAsset)Resources.Load (FilePath[1], typeof(TextAsset));
+		// Answer set 0 or 1 reads Questions, 2 QuestionsB and 3 QuestionsC.
+		TextAsset txtAsset = (TextAsset)Resources.Load (FilePath[Mathf.Max(1, Statistics.AnswerSet)], typeof(TextAsset));
 		string text = txtAsset.text;
 		Debug.Log("Loaded Questions: " + Statistics.AnswerSet);
 		
@@ -85,7 +86,7 @@ public class LoadQuestions : MonoBehaviour {
 		Question q;
 		
 		// Answers of one question must be adjacent; a repeated id after another id builds a new
-		// Question and Add throws on the duplicate key.
+		// Question that replaces the stored one, as when the main file follows the profile file.
 		if(lastId != id) {
 			q = new Question();
 			lastAnsId = 0;
@@ -110,7 +111,7 @@ public class LoadQuestions : MonoBehaviour {
 		// The question is stored only with its first answer; later answers mutate the same stored
 		// object.
 		if(lastAnsId == 0)
-			Questions.Add (id, q);
+			Questions[id] = q;
 		
 		lastId = id;
 	}

@@ -223,9 +223,9 @@ public class Move : MonoBehaviour
 		{
 			if (Characters.Length > 0)
 			{
-				// An out-of-range stored ID falls back to index 4, so Characters must then hold at
-				// least five entries.
-				SetGameCharacter(4);
+				// An out-of-range stored ID falls back to index 4, or to the last entry when
+				// Characters holds fewer than five.
+				SetGameCharacter(Mathf.Min(4, Characters.Length - 1));
 			}
 			else
 			{

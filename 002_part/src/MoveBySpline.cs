@@ -152,6 +152,7 @@ public class MoveBySpline : MonoBehaviour
 	{
 		vWaypoints = GetTransforms();
 		vRotations = GetRotations();
+		AddOffset();
 		
 		mVectorYOffset = new Vector3(0,fYOffset,0);
 		// Start is placed at the first waypoint, lifted by the Y offset in local space, before the
@@ -391,8 +392,8 @@ public class MoveBySpline : MonoBehaviour
 		float currentRotationAngle = mCameraTransform.eulerAngles.y;
 		float currentHeight = mCameraPosition.y;
 
-		currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, rotationAngle, 4f * 20f * smoothDeltaTime);
-		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, 4f * 20f * smoothDeltaTime);
+		currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, rotationAngle, smoothDeltaTime);
+		currentHeight = Mathf.Lerp(currentHeight, wantedHeight, smoothDeltaTime);
 	
 		currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
 
@@ -408,7 +409,7 @@ public class MoveBySpline : MonoBehaviour
 		if(IsRacing)
 		{
 			Quaternion targetRotation = Quaternion.LookRotation(mWAgonPosition - mCameraTransform.position);
-			mCameraTransform.rotation = Quaternion.Slerp(mCameraTransform.rotation, targetRotation, 4f * 20f * smoothDeltaTime);
+			mCameraTransform.rotation = Quaternion.Slerp(mCameraTransform.rotation, targetRotation, smoothDeltaTime);
 		}
 		else
 		{
@@ -557,8 +558,9 @@ public class MoveBySpline : MonoBehaviour
 			MoveToPoint();
 
 			// The leftover time is spent on the new segment at once; usedDt is only nonzero here,
-			// and a leftover of exactly zero falls back to a full Time.deltaTime.
-			FaceToPoint(overLeft);
+			// so a leftover of exactly zero moves no further this frame.
+			if (overLeft > 0)
+				FaceToPoint(overLeft);
 
 
 

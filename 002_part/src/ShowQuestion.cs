@@ -198,19 +198,20 @@ public class ShowQuestion : MonoBehaviour {
 		bool bA3 = false;
 		bool bInternet = false;
 		
+		// A touch counts only on the frame it begins, so a held finger answers or opens the link once.
         foreach (Touch touch in Input.touches) {
-			if(A1Rect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) 
+			if(A1Rect.Contains(touch.position) && touch.phase == TouchPhase.Began) 
 				bA1 = true;
 			
-			if(A2Rect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) 
+			if(A2Rect.Contains(touch.position) && touch.phase == TouchPhase.Began) 
 				bA2 = true;
 			
 			// The third answer only counts while its object is active, because its rectangle may
 			// be stale.
-			if(AnswerTxt3.activeSelf && A3Rect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) 
+			if(AnswerTxt3.activeSelf && A3Rect.Contains(touch.position) && touch.phase == TouchPhase.Began) 
 				bA3 = true;
 			
-			if (internetRect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
+			if (internetRect.Contains(touch.position) && touch.phase == TouchPhase.Began)
 				bInternet = true;
 		}
 			

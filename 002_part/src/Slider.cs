@@ -53,7 +53,8 @@ Vector2 touchPos = new Vector2();
 	
 	void OnGUI()
 	{
-		GUI.DrawTexture(new Rect(Position.x, Position.y, Size.x, Size.y), Background);
-		GUI.DrawTexture(new Rect(Position.x, Position.y, Size.x*percent, Size.y), Full);
+		// Position has y up from the bottom, as the touch does; GUI rects have y down.
+		GUI.DrawTexture(new Rect(Position.x, Screen.height - Position.y - Size.y, Size.x, Size.y), Background);
+		GUI.DrawTexture(new Rect(Position.x, Screen.height - Position.y - Size.y, Size.x*percent, Size.y), Full);
 	}
 }

@@ -232,7 +232,7 @@ public class Statistics : MonoBehaviour {
 		
 		GameOver = PlayerPrefs.GetInt("GameOver");
 		
-		iLevelsUnlocked = PlayerPrefs.GetInt("Levels");
+		iLevelsUnlocked = PlayerPrefs.GetInt("Levels",1);
 		
 		if(FirstTimeUse == 0)
 		{	

@@ -56,8 +56,8 @@ public class VolumeBar : MonoBehaviour
 		if (Input.touchCount > 0)
 		{
 			Touch touch = Input.touches[0];
-			// Touch is in screen pixels with y up, while GUI rects have y down.
-			if (!bgrRect.Contains(touch.position) && 
+			// Touch is in screen pixels with y up, while GUI rects have y down, so y is flipped.
+			if (bgrRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)) && 
 			    (touch.phase != TouchPhase.Ended) && (touch.phase != TouchPhase.Canceled)
 			    )
 			{

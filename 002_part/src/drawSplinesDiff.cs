@@ -13,7 +13,7 @@ public class drawSplinesDiff : MonoBehaviour
 		Vector3[] waypts_2 = s2.GetComponent<ImportSpline>().GetWaypoints();
 		
 		// Draw the splines
-		for (int i=1; i<waypts_1.Length; i++)
+		for (int i=0; i<waypts_1.Length; i++)
 		{
 			Gizmos.color = color;
 			Gizmos.DrawLine(waypts_1[i], waypts_2[i]);

@@ -9,9 +9,7 @@ public class instantiateBar : MonoBehaviour {
 	public VolumeBar volumeBar ;
 	// Use this for initialization
 	void Start () {
-		// Unity logs a warning for new on a MonoBehaviour, and the result is attached to no
-		// object.
-		volumeBar = new VolumeBar();
+		volumeBar = gameObject.AddComponent<VolumeBar>();
 		volumeBar.bgr = bgr;
 		volumeBar.clr = sld;
 	}

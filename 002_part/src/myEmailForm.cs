@@ -125,8 +125,8 @@ public class myEmailForm : MonoBehaviour
 			
 			if(!m_lenError && !m_emailFormatError)
 			{
-				MailSend._email = "tester@mailer.example";
-				MailSend.sendEmail("test sub", "test");
+				MailSend._email = m_email;
+				MailSend.sendEmail("test sub", "Hello " + m_name + "!\nHave a nice day.");
 				clearForm();
 			}
 		}
@@ -199,22 +199,18 @@ public class myEmailForm : MonoBehaviour
 							+ "&description=" + WWW.EscapeURL(description) + "&redirect_uri=" + WWW.EscapeURL(redirectUri)); 
 	}
 	
-	/// <summary>
-	/// Unlike facebookShare, these builders insert their arguments without escaping, so spaces and
-	/// ampersands reach the URL as they are.
-	/// </summary>
 	void likeidinShare(string url, string title, string summary, string source)
 	{
-		Application.OpenURL("http://www.linkedin.com/shareArticle?mini=true&url=" + url + "&title=" + title + "&summary=" + summary + "&source=" + source);
+		Application.OpenURL("http://www.linkedin.com/shareArticle?mini=true&url=" + WWW.EscapeURL(url) + "&title=" + WWW.EscapeURL(title) + "&summary=" + WWW.EscapeURL(summary) + "&source=" + WWW.EscapeURL(source));
 	}
 	
 	void twitterShare (string text, string url)
 	{
-		Application.OpenURL("https://twitter.com/intent/tweet?text=" + text + "&url=" + url);
+		Application.OpenURL("https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text) + "&url=" + WWW.EscapeURL(url));
 	}
 	
 	void googlePlusShare (string url)
 	{
-		Application.OpenURL("https://plus.google.com/share?url=" + url);
+		Application.OpenURL("https://plus.google.com/share?url=" + WWW.EscapeURL(url));
 	}
 }

@@ -61,6 +61,11 @@ public class newGameGui : MonoBehaviour
             mStyle.font = largeFont;
             inputStyle.font = largeFontInput;
         }
+        else
+        {
+            mStyle.font = regularFont;
+            inputStyle.font = regularFontInput;
+        }
     }
 
     void OnGUI()

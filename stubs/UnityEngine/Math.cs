@@ -140,6 +140,8 @@ namespace UnityEngine
         }
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
         public static float Abs(float v) => MathF.Abs(v);
         public static float Exp(float v) => MathF.Exp(v);
         public static float Round(float v) => MathF.Round(v);

@@ -65,15 +65,16 @@ public class FormTests : Fresh
         Program.Command("type .com");
         Click(210, 150);
         var mail = Assert.Single(server.Received);
-        Assert.Equal(new[] { "tester@mailer.example" }, mail.To);
+        Assert.Equal(new[] { "a@b.com" }, mail.To);
         Assert.Equal("test sub", mail.Subject);
+        Assert.StartsWith("Hello Tester!", mail.Body);
         Assert.Equal(new[] { "", "" }, Fields);
         Assert.DoesNotContain("wrong email format", Labels);
 
         Fill("Tester", "tester@example.com");
         Click(210, 150);
         Assert.Equal(2, server.Received.Count);
-        Assert.Equal(new[] { "tester@mailer.example" }, server.Received.Last().To);
+        Assert.Equal(new[] { "tester@example.com" }, server.Received.Last().To);
         Assert.Equal("test sub", server.Received.Last().Subject);
     }
 
@@ -89,11 +90,11 @@ public class FormTests : Fresh
         Assert.StartsWith("http://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=http%3A%2F%2Fwww.coastergame.example%2F&picture=", Application.OpenedUrls.Last());
         Assert.Contains("&caption=this+game+is+awesome&", Application.OpenedUrls.Last());
         Click(210, 210);
-        Assert.Equal("https://twitter.com/intent/tweet?text=test test test&url=http://www.coastergame.example/", Application.OpenedUrls.Last());
+        Assert.Equal("https://twitter.com/intent/tweet?text=test+test+test&url=http%3A%2F%2Fwww.coastergame.example%2F", Application.OpenedUrls.Last());
         Click(330, 210);
-        Assert.Equal("https://plus.google.com/share?url=http://www.coastergame.example/", Application.OpenedUrls.Last());
+        Assert.Equal("https://plus.google.com/share?url=http%3A%2F%2Fwww.coastergame.example%2F", Application.OpenedUrls.Last());
         Click(210, 240);
-        Assert.StartsWith("http://www.linkedin.com/shareArticle?mini=true&url=http://www.coastergame.example/&title=", Application.OpenedUrls.Last());
+        Assert.StartsWith("http://www.linkedin.com/shareArticle?mini=true&url=http%3A%2F%2Fwww.coastergame.example%2F&title=title+rollercoaster+test&summary=", Application.OpenedUrls.Last());
         Assert.False(Application.QuitRequested);
         Click(210, 270);
         Assert.True(Application.QuitRequested);
@@ -136,6 +137,7 @@ public class FormTests : Fresh
         Assert.Equal(1f, slider.Percent);
         Program.Tap(new Vector2(562, 390));
         Assert.Equal(0.25f, slider.Percent, 3);
+        Assert.Equal(new Rect(512, 364, 200, 20), GUI.drawn[0].rect);
         Program.Tap(new Vector2(900, 390));
         Assert.Equal(0.25f, slider.Percent, 3);
     }
@@ -145,11 +147,13 @@ public class FormTests : Fresh
     {
         var bar = new GameObject("bar").AddComponent<VolumeBar>();
         Engine.Step(Frame);
-        Program.Tap(new Vector2(100, 500));
+        Program.Tap(new Vector2(100, Screen.height - 105));
         Assert.Equal(0.5f, bar._volume);
-        Program.Tap(new Vector2(1000, 500));
+        Program.Tap(new Vector2(130, 500));
+        Assert.Equal(0.5f, bar._volume);
+        Program.Tap(new Vector2(149, Screen.height - 105));
         Assert.Equal(1f, bar._volume);
-        Program.Tap(new Vector2(0, 500));
+        Program.Tap(new Vector2(50, Screen.height - 105));
         Assert.Equal(0f, bar._volume);
     }
 
@@ -160,8 +164,11 @@ public class FormTests : Fresh
         maker.bgr = new Texture2D();
         maker.sld = new Texture2D();
         Engine.Step(Frame);
+        Assert.Same(maker.volumeBar, maker.GetComponent<VolumeBar>());
         Assert.Same(maker.bgr, maker.volumeBar.bgr);
         Assert.Same(maker.sld, maker.volumeBar.clr);
+        Engine.Step(Frame);
+        Assert.Equal(2, GUI.drawn.Count);
     }
 
     [Theory]
@@ -233,7 +240,7 @@ public class FormTests : Fresh
         diff.s1 = Spline("s1", Points.Take(3).ToArray());
         diff.s2 = Spline("s2", Points.Skip(3).ToArray());
         diff.gameObject.SendMessage("OnDrawGizmos");
-        Assert.Equal(new[] { (Points[1], Points[4]), (Points[2], Points[5]) }, Gizmos.Lines.Select(l => (l.a, l.b)));
+        Assert.Equal(new[] { (Points[0], Points[3]), (Points[1], Points[4]), (Points[2], Points[5]) }, Gizmos.Lines.Select(l => (l.a, l.b)));
     }
 
     [Fact]

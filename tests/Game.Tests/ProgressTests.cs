@@ -148,6 +148,7 @@ public class ProgressTests : Race
     {
         Statistics.Load();
         Assert.True(Statistics.FirstUse);
+        Assert.Equal(1, Statistics.iLevelsUnlocked);
         Assert.Equal("button", Statistics.ControlMethod);
         Assert.Equal(0.5f, Statistics.VolumeLevel);
         Assert.Equal(0.5f, Statistics.SFXVolume);

@@ -108,6 +108,22 @@ public class QuizTests : Race
     }
 
     [Fact]
+    public void AnAnswerHeldAfterTheFinishCountsOnce()
+    {
+        Collectable.ItemsPerQuestion = 1000;
+        StartRace();
+        // A thumb rests on the screen from before the finish, so the finger on the answer is a second touch.
+        Input.TouchDown(new Vector2(512, 600));
+        RunUntil(() => Cart.RaceFinished);
+        ShowQuestion.OnShow();
+        Run(0.5f);
+        Input.TouchDown(Program.ScreenPoint(GameObject.Find("answer_1")));
+        Run(0.2f);
+        Assert.Equal(1, Statistics.AnswerdQuestions);
+        Assert.Equal(1, ShowQuestion.Corrects);
+    }
+
+    [Fact]
     public void ATwoAnswerQuestionHidesTheThirdAndTheLinkOpens()
     {
         StartRace();
@@ -189,6 +205,10 @@ public class QuizTests : Race
         LoadQuestions.LoadProfileQuestion();
         Assert.Equal(8, LoadQuestions.Questions.Count);
         Assert.Equal(7, LoadQuestions.MaxID);
+        Statistics.AnswerSet = 2;
+        LoadQuestions.Load();
+        Assert.Equal(13, LoadQuestions.Questions.Count);
+        Assert.Equal("Where do riders board the train?", ((Question)LoadQuestions.Questions[9]).QuestionText);
         QuestionForm.Show();
         Assert.Equal(0f, Time.timeScale);
     }

@@ -32,6 +32,8 @@ public class RaceTests : Race
         Statistics.Save();
         Load("level_01");
         Assert.Equal("character_05", GameObject.Find("crazy_profesor_roller_anim").renderer.material.name);
+        Load("level_01", () => Cart.Characters = Cart.Characters.Take(3).ToArray());
+        Assert.Equal("character_03", GameObject.Find("crazy_profesor_roller_anim").renderer.material.name);
     }
 
     [Fact]
@@ -128,6 +130,9 @@ public class RaceTests : Race
         Assert.Equal(new[] { A, B, C, A }, Import(new[] { A, B, C }, s => s.CloseTrack = true));
         Assert.Equal(new[] { A, B }, Import(new[] { A, B, C, D }, s => s.DoubleSpline = true));
         Assert.Equal(new[] { C, D }, Import(new[] { A, B, C, D }, s => s.DoubleSpline = true, rotations: true));
+        Assert.Equal(new[] { B, A }, Import(new[] { A, B, C, D }, s => { s.DoubleSpline = true; s.StartPoint = 1; }));
+        Assert.Equal(new[] { D, C }, Import(new[] { A, B, C, D }, s => { s.DoubleSpline = true; s.ReverseTrack = true; }, rotations: true));
+        Assert.Equal(new[] { C, D, C }, Import(new[] { A, B, C, D }, s => { s.DoubleSpline = true; s.CloseTrack = true; }, rotations: true));
     }
 
     [Fact]
