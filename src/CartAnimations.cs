@@ -179,8 +179,6 @@ public class CartAnimations : MonoBehaviour {
         bLeft = false;
         bRight = false;
         bBlock = true;
-        bRight = false;
-        bLeft = false;
     }
     
     public static void Unblock () {

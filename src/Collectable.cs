@@ -76,8 +76,8 @@ public class Collectable : MonoBehaviour {
         MainCamera.LookAt(MainCamera.position + Vector3.forward);
         MyTextMesh.transform.rotation = MainCamera.rotation;
         MyTextMesh.transform.position = MainCamera.position + MCamera.transform.forward * 6;
-        MyTextMesh.transform.position = MCamera.camera.ScreenToWorldPoint(new Vector3(Screen.width / 2f, Screen.height / 2f,
-                                                                                       MCamera.camera.nearClipPlane + 22));
+        MyTextMesh.transform.position = MCamera.ScreenToWorldPoint(new Vector3(Screen.width / 2f, Screen.height / 2f,
+                                                                                       MCamera.nearClipPlane + 22));
 
 
         CalculateWorldScale();
@@ -197,7 +197,7 @@ public class Collectable : MonoBehaviour {
             {
                 MyTextMesh.transform.parent = MainCamera;
                 // Grows from half to three quarters of default size over the first half second.
-                MyTextMesh.transform.localScale = (vDefaultFontSize / 2) + (((vDefaultFontSize / 2)) * fCountDownTimer);
+                MyTextMesh.transform.localScale = (vDefaultFontSize / 2) + ((vDefaultFontSize / 2) * fCountDownTimer);
                 MyTextMesh.transform.position = this.transform.position + (Vector3.up) + Vector3.up * fCountDownTimer * 2.0f;
 
                 MyTextMesh.transform.rotation = MainCamera.transform.rotation;
@@ -210,9 +210,9 @@ public class Collectable : MonoBehaviour {
                 Vector3 curSize = style.CalcSize(new GUIContent(Statistics.GetScore().ToString()));
                 // Target is just right of the HUD score text, at the same depth used in Start so
                 // the scale still matches.
-                GoalSCreenCoordinates = MCamera.camera.ScreenToWorldPoint(new Vector3((Screen.width * Hud.PointsTextPosition.x + (ownScreenSize.x / 2) + (curSize.x / 2)),
+                GoalSCreenCoordinates = MCamera.ScreenToWorldPoint(new Vector3((Screen.width * Hud.PointsTextPosition.x + (ownScreenSize.x / 2) + (curSize.x / 2)),
                                                                                       (Screen.height * Hud.PointsTextPosition.y - (aimSize.y / 2)),
-                                                                                      MCamera.camera.nearClipPlane + 22));
+                                                                                      MCamera.nearClipPlane + 22));
 
                 // Frame-rate independent smoothing: at 60 fps about 28% of the remaining distance
                 // per frame.
@@ -287,7 +287,7 @@ public class Collectable : MonoBehaviour {
     private void CalculateWorldScale()
     {
         aimSize = Hud.GetPointsSize();
-        float iTargetHeightOnScreen = Mathf.RoundToInt((aimSize.y));
+        float iTargetHeightOnScreen = Mathf.RoundToInt(aimSize.y);
         Vector3 myPosUp = MainCamera.camera.WorldToScreenPoint(MyTextMesh.renderer.bounds.min);
         Vector3 myPosDown = MainCamera.camera.WorldToScreenPoint(MyTextMesh.renderer.bounds.max);
         float fMyHeightOnScreen = Mathf.RoundToInt((myPosDown.y - myPosUp.y));

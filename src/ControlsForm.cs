@@ -59,10 +59,6 @@ public class ControlsForm : MonoBehaviour {
 				}
 			}
 		}
-		else
-		{
-			
-		}
 	}
 	
 	/// <summary>

@@ -71,7 +71,7 @@ public class ImportSpline : MonoBehaviour
 				returnedPoints[i] = vWaypoints[i];
 			}
 			bCalculatedW = true;
-			return (Vector3[])returnedPoints.Clone();
+			return returnedPoints;
 		}
 	}
 	
@@ -120,7 +120,7 @@ public class ImportSpline : MonoBehaviour
 			}
 			bCalculatedW = true;
 			
-			return (Vector3[])returnedPoints.Clone();
+			return returnedPoints;
 		}
 	}
 	
@@ -200,7 +200,7 @@ public class ImportSpline : MonoBehaviour
 			
 			for (int o = 0; o + half <= tPoints.Length; o += half)
 				tempPoints[o + o / half + half] = tPoints[o];
-			tPoints = (Vector3[])tempPoints.Clone();
+			tPoints = tempPoints;
 		}
 		// Overwrites the inspector value with the real count, including any closing point.
 		NumberOfWaypoints = tPoints.Length;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -18,12 +17,12 @@ public class LoadQuestions : MonoBehaviour {
 		ProfileLoaded = true;
 		TextAsset txtAsset = (TextAsset)Resources.Load (FilePath[0], typeof(TextAsset));
 		string text = txtAsset.text;
-		// Split takes only the first character of this literal, so records are separated by '$'
-		// and the empty pieces between repeated '$' are skipped by ReadLine.
-		string[] texts = text.Split("$$$$$\n"[0]);
+		// Records are separated by '$'; the empty pieces between repeated '$' are skipped by
+		// ReadLine.
+		string[] texts = text.Split('$');
 		
 		Debug.Log("Loaded Questions: " + FilePath[0]);
-		foreach(String line in texts)	{
+		foreach(string line in texts)	{
 			ReadLine(line);
 		}
 		
@@ -49,8 +48,8 @@ public class LoadQuestions : MonoBehaviour {
 		string text = txtAsset.text;
 		Debug.Log("Loaded Questions: " + Statistics.AnswerSet);
 		
-		string[] texts = text.Split("$$$$$\n"[0]);
-		foreach(String line in texts)	{
+		string[] texts = text.Split('$');
+		foreach(string line in texts)	{
 			ReadLine(line);
 		}
 	
@@ -70,11 +69,11 @@ public class LoadQuestions : MonoBehaviour {
 			return;
 		
 		
-		string[] parts = line.Split("\t"[0]);
+		string[] parts = line.Split('\t');
 		int id = int.Parse(parts[0]);
 		string question = parts[1];
 		string answer = parts[2];
-		bool corect = int.Parse (parts[3]) == 1 ? true : false;
+		bool corect = int.Parse (parts[3]) == 1;
 		int points = int.Parse(parts[4]);
 		string url;
 		

@@ -25,7 +25,7 @@ public class MailSend : MonoBehaviour {
 			SmtpClient SmtpServer = new SmtpClient(_host,_port);
 			SmtpServer.EnableSsl = true;
 			SmtpServer.UseDefaultCredentials = false;
-			SmtpServer.Credentials = new System.Net.NetworkCredential("SMTP_USER_PLACEHOLDER", "SMTP_PASSWORD_PLACEHOLDER") as ICredentialsByHost;
+			SmtpServer.Credentials = new NetworkCredential("SMTP_USER_PLACEHOLDER", "SMTP_PASSWORD_PLACEHOLDER");
 			
 			SmtpServer.Send(mail);
 			return true;

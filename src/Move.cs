@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -112,7 +111,7 @@ public class Move : MonoBehaviour
 	/// Index 0 shows nothing, so the first second of the countdown is blank before "3". Setting the
 	/// index to Length - 1 marks the race as started; Length means the countdown is cleared.
 	/// </summary>
-	private String[] CountdownStrings = new string [] { String.Empty, "3", "2", "1", "Go!!!" };
+	private string[] CountdownStrings = new string [] { string.Empty, "3", "2", "1", "Go!!!" };
 
 	public MeshRenderer render;
 
@@ -210,7 +209,7 @@ public class Move : MonoBehaviour
 
 		PrepareCounterMesh.renderer.enabled = false;
 
-		PrepareCounterColor = new Color(TextMaterialColor.r, TextMaterialColor.g, TextMaterialColor.b, TextMaterialColor.a);
+		PrepareCounterColor = TextMaterialColor;
 
 		// Statistics.CharacterID is one-based; CharacterID and Characters are zero-based. Example:
 		// stored 3 selects Characters[2].
@@ -480,7 +479,7 @@ public class Move : MonoBehaviour
 		{
 			// The intro ends when the travel camera animation stops, whether it ran out or was
 			// skipped.
-			if (!ObjectTravelCamera.camera.animation.IsPlaying("InGameCamera"))
+			if (!ObjectTravelCamera.animation.IsPlaying("InGameCamera"))
 			{
 				EndIntro();
 			}

@@ -144,7 +144,7 @@ public class MoveBySpline : MonoBehaviour
 			throw new System.Exception("No RotationSpline object!");
 		
 		mCameraTransform=camera.transform;
-		mWagonTransform=transform.transform;
+		mWagonTransform=transform;
 	}
 	
 	/**  === Start === */
@@ -506,7 +506,6 @@ public class MoveBySpline : MonoBehaviour
 			dt = Time.deltaTime;
 		}
 
-		vVelocity = fCurrentPointsDirection;
 		// The step always aims at the next waypoint from the current position, which keeps lateral
 		// drift from growing over a lap.
 		vVelocity = vFirstPoint - pos;
@@ -631,7 +630,7 @@ public class MoveBySpline : MonoBehaviour
 	private Vector3[] GetTransforms()
 	{
 		// Throws if the Spline object has no ImportSpline component or returns no points.
-		Vector3[] t = (Spline.GetComponent<ImportSpline>().GetWaypoints());
+		Vector3[] t = Spline.GetComponent<ImportSpline>().GetWaypoints();
 
 		if (t == null)
 			throw new System.Exception("No importer");
@@ -647,7 +646,7 @@ public class MoveBySpline : MonoBehaviour
 	*/
 	private Vector3[] GetRotations()
 	{
-		Vector3[] r = (RotationSpline.GetComponent<ImportSpline>().GetRotations());
+		Vector3[] r = RotationSpline.GetComponent<ImportSpline>().GetRotations();
 
 		if (r == null)
 			throw new System.Exception("No importer");

@@ -86,7 +86,7 @@ public class Points : MonoBehaviour
 		MyTextMesh.transform.position = MainCamera.position + (MCamera.transform.forward * 6);
 		// Places the text at screen centre, 22 units past the near plane; the points fly back to
 		// this depth.
-		MyTextMesh.transform.position = MCamera.camera.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, MCamera.camera.nearClipPlane + 22));
+		MyTextMesh.transform.position = MCamera.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, MCamera.nearClipPlane + 22));
 
 		CalculateWorldScale();
 
@@ -150,7 +150,7 @@ public class Points : MonoBehaviour
 
 				// The target sits next to the HUD score, moved by half the widths of the popup and
 				// the score text so they line up.
-				Vector3 vGoalCoords = MCamera.camera.ScreenToWorldPoint(new Vector3(Screen.width * Hud.PointsTextPosition.x + ownScreenSize.x * 0.5f + texturScreenSize.x * 0.5f, Screen.height * Hud.PointsTextPosition.y - aimSize.y * 0.5f, MCamera.camera.nearClipPlane + 22));
+				Vector3 vGoalCoords = MCamera.ScreenToWorldPoint(new Vector3(Screen.width * Hud.PointsTextPosition.x + ownScreenSize.x * 0.5f + texturScreenSize.x * 0.5f, Screen.height * Hud.PointsTextPosition.y - aimSize.y * 0.5f, MCamera.nearClipPlane + 22));
 
 				// Frame-rate-independent easing: about 28% of the remaining distance per frame at
 				// 60 fps.

@@ -75,10 +75,9 @@ public class ShowQuestion : MonoBehaviour {
 	}
 	
 	private void RandQuestion() {
-		int index = 0;
-		// Random ids start at 8 so constant questions are never drawn; the upper bound is
+		// Random ids start past the constant questions so they are never drawn; the upper bound is
 		// inclusive because Next excludes its maximum.
-		index = rand.Next(8, LoadQuestions.MaxID + 1);
+		int index = rand.Next(ConstAnswers.Length, LoadQuestions.MaxID + 1);
 		
 		GetQuestion(index);
 	}
@@ -94,8 +93,7 @@ public class ShowQuestion : MonoBehaviour {
 			Hud.OnPause();
 			bShow = true;
 			
-			if(constQid < ConstAnswers.Length)
-				_self.GetQuestion(constQid++);
+			_self.GetQuestion(constQid++);
 		} else {	
 			if(m != null && m.RaceFinished)
 				ShowStars.OnShow();
@@ -103,8 +101,6 @@ public class ShowQuestion : MonoBehaviour {
 	}
 	
 	public static void OnShow() {
-		Move m = FindObjectOfType(typeof(Move)) as Move;
-		
 		if(ShowPause.IsPause)
 			ShowPause.OnHide();
 		
@@ -190,7 +186,7 @@ public class ShowQuestion : MonoBehaviour {
 	private void UpdateInput() {
 		GameObject wag = GameObject.Find("Wagon");
 		// Answers are taken only while the cart is paused or absent.
-		if(wag != null && !GameObject.Find("Wagon").GetComponent<Move>().IsPaused)
+		if(wag != null && !wag.GetComponent<Move>().IsPaused)
 			return;
 		
 		bool bA1 = false;

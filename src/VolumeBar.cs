@@ -33,7 +33,7 @@ public class VolumeBar : MonoBehaviour
 	// Called once per PAINT FRAME
 	void OnGUI()
 	{
-		_backgroundRect = new Rect(bgrRect.x, bgrRect.y, bgrRect.width, bgrRect.height);
+		_backgroundRect = bgrRect;
 		// Inner width leaves 2 pixels of border on each side.
 		_maxLength = (int)(bgrRect.width - 4);
 		
@@ -65,7 +65,7 @@ public class VolumeBar : MonoBehaviour
 
             // Clamped so _volume stays between 0 and 1.
             _curLength = Mathf.Clamp(_tmpLength, 0, _maxLength);
-            _volume = (float)_curLength / (float)_maxLength;
+            _volume = (float)_curLength / _maxLength;
 			}
         }
     }

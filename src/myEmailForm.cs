@@ -53,7 +53,7 @@ public class myEmailForm : MonoBehaviour
 
 			return true;
 		}
-		catch (Exception e)
+		catch (Exception)
 		{
 			m_lenError = true;
 			return false;

@@ -70,8 +70,8 @@ public class newGameGui : MonoBehaviour
 
     void OnGUI()
     {
-        mStyle.normal.textColor = new UnityEngine.Color(mStyle.font.material.color.r, mStyle.font.material.color.g, mStyle.font.material.color.b, 1.0f);
-        inputStyle.normal.textColor = new UnityEngine.Color(inputStyle.font.material.color.r, inputStyle.font.material.color.g, inputStyle.font.material.color.b, 1.0f);
+        mStyle.normal.textColor = new Color(mStyle.font.material.color.r, mStyle.font.material.color.g, mStyle.font.material.color.b, 1.0f);
+        inputStyle.normal.textColor = new Color(inputStyle.font.material.color.r, inputStyle.font.material.color.g, inputStyle.font.material.color.b, 1.0f);
 
         Vector3 pos = camera.WorldToScreenPoint(newGameTextField.transform.position);
 

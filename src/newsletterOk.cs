@@ -52,8 +52,8 @@ public class newsletterOk : Touchable
 
     void OnGUI()
     {
-        mStyle.normal.textColor = new UnityEngine.Color(mStyle.font.material.color.r, mStyle.font.material.color.g, mStyle.font.material.color.b, 1.0f);
-        inputStyle.normal.textColor = new UnityEngine.Color(inputStyle.font.material.color.r, inputStyle.font.material.color.g, inputStyle.font.material.color.b, 1.0f);
+        mStyle.normal.textColor = new Color(mStyle.font.material.color.r, mStyle.font.material.color.g, mStyle.font.material.color.b, 1.0f);
+        inputStyle.normal.textColor = new Color(inputStyle.font.material.color.r, inputStyle.font.material.color.g, inputStyle.font.material.color.b, 1.0f);
 
         Vector3 pos = Camera.main.WorldToScreenPoint(newsletterTextField.transform.position);
 
@@ -103,7 +103,7 @@ public class newsletterOk : Touchable
 	void OnMouseDown()
 	{
         MainMenuContinue.mContinue = false;
-        if (!(newsletterOk.emailIsValid(text)))
+        if (!emailIsValid(text))
         {
             infoText.text = "Please type valid e-mail address";
             return;
