@@ -33,7 +33,7 @@ public class AudioManagement : MonoBehaviour {
 	void Update()
 	{
 		bool toUpdate = false;
-		bool isTouchBegan = false;
+		bool isTouchEnded = false;
 		Vector3 touchPosition = Vector3.zero;
 		if (Input.touches.Length > 0)
 		{
@@ -45,7 +45,7 @@ public class AudioManagement : MonoBehaviour {
 			}
 			else if (touch.phase == TouchPhase.Ended)
 			{
-				isTouchBegan = true;
+				isTouchEnded = true;
 			}
 		}
 

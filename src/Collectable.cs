@@ -287,17 +287,17 @@ public class Collectable : MonoBehaviour {
     private void CalculateWorldScale()
     {
         aimSize = Hud.GetPointsSize();
-        float iTargetHeightOnScreen = Mathf.RoundToInt(aimSize.y);
-        Vector3 myPosUp = MainCamera.camera.WorldToScreenPoint(MyTextMesh.renderer.bounds.min);
-        Vector3 myPosDown = MainCamera.camera.WorldToScreenPoint(MyTextMesh.renderer.bounds.max);
-        float fMyHeightOnScreen = Mathf.RoundToInt((myPosDown.y - myPosUp.y));
+        float fTargetHeightOnScreen = Mathf.RoundToInt(aimSize.y);
+        Vector3 myPosDown = MainCamera.camera.WorldToScreenPoint(MyTextMesh.renderer.bounds.min);
+        Vector3 myPosUp = MainCamera.camera.WorldToScreenPoint(MyTextMesh.renderer.bounds.max);
+        float fMyHeightOnScreen = Mathf.RoundToInt(myPosUp.y - myPosDown.y);
         float worldMyHeight = MyTextMesh.renderer.bounds.max.y - MyTextMesh.renderer.bounds.min.y;
-        float desiredWordlHeight = (iTargetHeightOnScreen * worldMyHeight) / fMyHeightOnScreen;
+        float desiredWorldHeight = (fTargetHeightOnScreen * worldMyHeight) / fMyHeightOnScreen;
 
         // Within 2 px is left as is to avoid rounding jitter.
-        if (Mathf.Abs(iTargetHeightOnScreen - fMyHeightOnScreen) > 2)
+        if (Mathf.Abs(fTargetHeightOnScreen - fMyHeightOnScreen) > 2)
         {
-            MyTextMesh.transform.localScale *= (desiredWordlHeight / worldMyHeight);
+            MyTextMesh.transform.localScale *= (desiredWorldHeight / worldMyHeight);
         }
     }
 

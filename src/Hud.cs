@@ -231,10 +231,10 @@ public class Hud : MonoBehaviour
 
     public static void HideHud()
     {
-        GUITexture[] texts = _self.gameObject.GetComponentsInChildren<GUITexture>();
-        foreach (GUITexture text in texts)
+        GUITexture[] textures = _self.gameObject.GetComponentsInChildren<GUITexture>();
+        foreach (GUITexture texture in textures)
         {
-            text.enabled = false;
+            texture.enabled = false;
         }
 
         GUIText[] guiTexts = _self.gameObject.GetComponentsInChildren<GUIText>();
@@ -246,10 +246,10 @@ public class Hud : MonoBehaviour
     }
     public static void ShowHud()
     {
-        GUITexture[] texts = _self.gameObject.GetComponentsInChildren<GUITexture>();
-        foreach (GUITexture text in texts)
+        GUITexture[] textures = _self.gameObject.GetComponentsInChildren<GUITexture>();
+        foreach (GUITexture texture in textures)
         {
-            text.enabled = true;
+            texture.enabled = true;
         }
         
         GUIText[] guiTexts = _self.gameObject.GetComponentsInChildren<GUIText>();

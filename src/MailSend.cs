@@ -22,12 +22,12 @@ public class MailSend : MonoBehaviour {
 			
 			mail.From = new MailAddress("noreply@mailer.example" , "noreply");
 			// Port 587 with EnableSsl uses STARTTLS.
-			SmtpClient SmtpServer = new SmtpClient(_host,_port);
-			SmtpServer.EnableSsl = true;
-			SmtpServer.UseDefaultCredentials = false;
-			SmtpServer.Credentials = new NetworkCredential("SMTP_USER_PLACEHOLDER", "SMTP_PASSWORD_PLACEHOLDER");
+			SmtpClient client = new SmtpClient(_host,_port);
+			client.EnableSsl = true;
+			client.UseDefaultCredentials = false;
+			client.Credentials = new NetworkCredential("SMTP_USER_PLACEHOLDER", "SMTP_PASSWORD_PLACEHOLDER");
 			
-			SmtpServer.Send(mail);
+			client.Send(mail);
 			return true;
 		}
 		catch(System.Exception)

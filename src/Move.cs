@@ -145,7 +145,7 @@ public class Move : MonoBehaviour
 
 	private Vector2 TapTextSize = Vector2.zero;
 
-	private Vector2 FinishRaceTexttSize = Vector2.zero;
+	private Vector2 FinishRaceTextSize = Vector2.zero;
 
 	private TextMesh PrepareCounterMesh;
 	private Color PrepareCounterColor;
@@ -202,7 +202,7 @@ public class Move : MonoBehaviour
 		TapTextSize = TapScreenStyle.CalcSize(Content);
 
 		Content = new GUIContent(FinishRaceText);
-		FinishRaceTexttSize = FinishRaceScreenStyle.CalcSize(Content);
+		FinishRaceTextSize = FinishRaceScreenStyle.CalcSize(Content);
 
 		// The copy starts hidden; the countdown itself draws through textMesh and render.
 		PrepareCounterMesh = (TextMesh)Instantiate(textMesh, Vector3.zero, textMesh.transform.rotation);
@@ -248,13 +248,13 @@ public class Move : MonoBehaviour
 		// Set on the prefab before instantiating, so the copy animates even when off screen.
 		Characters[n].animation.cullingType = AnimationCullingType.AlwaysAnimate;
 
-		GameObject bmwGameCharacter = (GameObject)Instantiate(Characters[n], goGameCharacter.transform.position, goGameCharacter.transform.rotation);
-		bmwGameCharacter.name = goGameCharacter.name;
-		bmwGameCharacter.transform.parent = transform;
+		GameObject gameCharacter = (GameObject)Instantiate(Characters[n], goGameCharacter.transform.position, goGameCharacter.transform.rotation);
+		gameCharacter.name = goGameCharacter.name;
+		gameCharacter.transform.parent = transform;
 
 		Destroy(goGameCharacter);
 
-		temporaryAnimations = bmwGameCharacter.GetComponentsInChildren<Animation>();
+		temporaryAnimations = gameCharacter.GetComponentsInChildren<Animation>();
 
 		System.Collections.Generic.List<Animation> result = new System.Collections.Generic.List<Animation>();
 		result.AddRange(temporaryAnimations);
@@ -324,7 +324,7 @@ public class Move : MonoBehaviour
 		}
 
 		GUIContent Content = new GUIContent(FinishRaceText);
-		FinishRaceTexttSize = FinishRaceScreenStyle.CalcSize(Content);
+		FinishRaceTextSize = FinishRaceScreenStyle.CalcSize(Content);
 	}
 
 	private void Update()
@@ -354,7 +354,7 @@ public class Move : MonoBehaviour
 
 			UpdateTimers(dt);
 			UpdateSpeed(dt);
-			UpdateStering(dt);
+			UpdateSteering(dt);
 			UpdateRespawn();
 		}
 
@@ -657,7 +657,7 @@ public class Move : MonoBehaviour
 				FinishRaceScreenStyle.normal.textColor = new Color(FinishRaceScreenStyle.font.material.color.r, FinishRaceScreenStyle.font.material.color.g, FinishRaceScreenStyle.font.material.color.b, Mathf.RoundToInt(TapScreenTimer) % 2);
 				TapScreenStyle.normal.textColor = new Color(TapScreenStyle.font.material.color.r, TapScreenStyle.font.material.color.g, TapScreenStyle.font.material.color.b, Mathf.RoundToInt(TapScreenTimer) % 2);
 				GUI.Label(new Rect(Screen.width / 2f - TapTextSize.x / 2, 5, TapTextSize.x, TapTextSize.y), TapText, TapScreenStyle);
-				GUI.Label(new Rect(Screen.width / 2f - FinishRaceTexttSize.x / 2, Screen.height / 2f, FinishRaceTexttSize.x, FinishRaceTexttSize.y + 200), FinishRaceText, FinishRaceScreenStyle);
+				GUI.Label(new Rect(Screen.width / 2f - FinishRaceTextSize.x / 2, Screen.height / 2f, FinishRaceTextSize.x, FinishRaceTextSize.y + 200), FinishRaceText, FinishRaceScreenStyle);
 			}
 		}
 
@@ -675,7 +675,7 @@ public class Move : MonoBehaviour
 	/// Обновление рулежки.
 	/// </summary>
 	/// <param name="dt">Time.deltaTime</param>
-	private void UpdateStering(float dt)
+	private void UpdateSteering(float dt)
 	{
 		if (bLoop)
 			return;

@@ -81,7 +81,7 @@ public class MoveBySpline : MonoBehaviour
 
 	Vector3 rotationOffset = Vector3.zero;
 	
-	Vector3 mWAgonPosition = Vector3.zero;
+	Vector3 mWagonPosition = Vector3.zero;
 	Vector3 mCameraPosition = Vector3.zero;
 	
 	Vector3 mVectorCameraOffset = new Vector3(-3,0,0);
@@ -94,7 +94,7 @@ public class MoveBySpline : MonoBehaviour
 
 	 public Vector3 TotalVelocity=Vector3.zero;
 	
-	private Vector3 fCurrentPointsDirection= Vector3.zero;
+	private Vector3 vCurrentPointsDirection= Vector3.zero;
 	public static Vector3 CameraOffset=new Vector3(0.0f,0.0f,0.0f);
 	public bool IsFadingIn=false;
 	public float DeathCameraOffsetTimeer=0;
@@ -383,11 +383,11 @@ public class MoveBySpline : MonoBehaviour
 	{
 		// pos is the path position without the Y offset that FaceToPoint last worked out; before
 		// the first FaceToPoint it is still zero.
-		mWAgonPosition = pos;
+		mWagonPosition = pos;
 		mCameraPosition = mCameraTransform.position;  
 		
 		float rotationAngle = mWagonTransform.eulerAngles.y;
-		float wantedHeight = mWAgonPosition.y + height;
+		float wantedHeight = mWagonPosition.y + height;
 
 		float currentRotationAngle = mCameraTransform.eulerAngles.y;
 		float currentHeight = mCameraPosition.y;
@@ -398,7 +398,7 @@ public class MoveBySpline : MonoBehaviour
 		currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
 
 		rotationOffset.Set(0.0f, 0.0f, 1.0f);
-		mCameraPosition = mWAgonPosition;
+		mCameraPosition = mWagonPosition;
 		// The camera sits distance units behind the vehicle's smoothed heading, then moves by a
 		// sideways offset in the vehicle's local space.
 		mCameraPosition -= currentRotation * rotationOffset * distance;
@@ -408,12 +408,12 @@ public class MoveBySpline : MonoBehaviour
 
 		if(IsRacing)
 		{
-			Quaternion targetRotation = Quaternion.LookRotation(mWAgonPosition - mCameraTransform.position);
+			Quaternion targetRotation = Quaternion.LookRotation(mWagonPosition - mCameraTransform.position);
 			mCameraTransform.rotation = Quaternion.Slerp(mCameraTransform.rotation, targetRotation, smoothDeltaTime);
 		}
 		else
 		{
-			mCameraTransform.RotateAround(mWAgonPosition, Vector3.up, 15 * Time.deltaTime);
+			mCameraTransform.RotateAround(mWagonPosition, Vector3.up, 15 * Time.deltaTime);
 		}
 
 	}
@@ -464,11 +464,11 @@ public class MoveBySpline : MonoBehaviour
 		vSecondPoint = vWaypoints[iCurrentPoint];
 		vThirdPoint = vWaypoints[prev];
 
-		fCurrentPointsDirection=vFirstPoint - vSecondPoint;
+		vCurrentPointsDirection=vFirstPoint - vSecondPoint;
 		
 		// Length of the segment now being travelled; FaceToPoint compares the summed steps against
 		// it to decide when the waypoint is reached.
-		FPointsDistance=fCurrentPointsDirection.magnitude;
+		FPointsDistance=vCurrentPointsDirection.magnitude;
 
 
 	}	

@@ -146,11 +146,11 @@ public class Points : MonoBehaviour
 			}
 			else if (fCountDownTimer < 1.5f)
 			{
-				Vector3 texturScreenSize = style.CalcSize(new GUIContent(Statistics.GetScore().ToString()));
+				Vector3 scoreScreenSize = style.CalcSize(new GUIContent(Statistics.GetScore().ToString()));
 
 				// The target sits next to the HUD score, moved by half the widths of the popup and
 				// the score text so they line up.
-				Vector3 vGoalCoords = MCamera.ScreenToWorldPoint(new Vector3(Screen.width * Hud.PointsTextPosition.x + ownScreenSize.x * 0.5f + texturScreenSize.x * 0.5f, Screen.height * Hud.PointsTextPosition.y - aimSize.y * 0.5f, MCamera.nearClipPlane + 22));
+				Vector3 vGoalCoords = MCamera.ScreenToWorldPoint(new Vector3(Screen.width * Hud.PointsTextPosition.x + ownScreenSize.x * 0.5f + scoreScreenSize.x * 0.5f, Screen.height * Hud.PointsTextPosition.y - aimSize.y * 0.5f, MCamera.nearClipPlane + 22));
 
 				// Frame-rate-independent easing: about 28% of the remaining distance per frame at
 				// 60 fps.

@@ -101,28 +101,28 @@ public class ShowPause : MonoBehaviour
             return;
         }
 
-        bool bR = false;
-        bool bRes = false;
-        bool bQ = false;
+        bool bResume = false;
+        bool bRestart = false;
+        bool bQuit = false;
         foreach (Touch touch in Input.touches)
         {
             if (ResumeRect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
             {
-                bR = true;
+                bResume = true;
             }
 
             if (RestartRect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
             {
-                bRes = true;
+                bRestart = true;
             }
 
             if (QuitRect.Contains(touch.position) && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
             {
-                bQ = true;
+                bQuit = true;
             }
         }
 
-        if (bQ == true)
+        if (bQuit == true)
         {
             // Progress is saved before leaving. Wagon and camera are destroyed because they may
             // persist between scenes.
@@ -132,12 +132,12 @@ public class ShowPause : MonoBehaviour
             Application.LoadLevel("main_menu");
         }
 
-        if (bR == true)
+        if (bResume == true)
         {
             OnHide();
         }
 
-        if (bRes == true)
+        if (bRestart == true)
         {
             Destroy(GameObject.Find("Wagon"));
             Destroy(GameObject.Find("Main Camera"));
@@ -161,7 +161,7 @@ public class ShowPause : MonoBehaviour
             }
         }
 
-        if (bQ || bR || bRes)
+        if (bQuit || bResume || bRestart)
         {
             IsPause = false;
             CartAnimations.Audio.MenuClick.Play();

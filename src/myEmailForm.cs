@@ -175,7 +175,7 @@ public class myEmailForm : MonoBehaviour
 			string summary = "rollercoaster summary test test";
 			string source = "source test test";
 			
-			likeidinShare(m_url, title, summary, source);
+			linkedInShare(m_url, title, summary, source);
 		}
 		
 
@@ -199,7 +199,7 @@ public class myEmailForm : MonoBehaviour
 							+ "&description=" + WWW.EscapeURL(description) + "&redirect_uri=" + WWW.EscapeURL(redirectUri)); 
 	}
 	
-	void likeidinShare(string url, string title, string summary, string source)
+	void linkedInShare(string url, string title, string summary, string source)
 	{
 		Application.OpenURL("http://www.linkedin.com/shareArticle?mini=true&url=" + WWW.EscapeURL(url) + "&title=" + WWW.EscapeURL(title) + "&summary=" + WWW.EscapeURL(summary) + "&source=" + WWW.EscapeURL(source));
 	}

@@ -78,8 +78,8 @@ public class newsletterOk : Touchable
            string emailRegEx = @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
            if (Regex.IsMatch(email, emailRegEx))
            {
-               string ss = Regex.Replace(email, emailRegEx, string.Empty);
-               if (ss.Length == 0)
+               string rest = Regex.Replace(email, emailRegEx, string.Empty);
+               if (rest.Length == 0)
                {
                    return true;
                }
