@@ -95,9 +95,8 @@ public class Hud : MonoBehaviour
         GUIStyle style = new GUIStyle();
         style.font = pointsTextField.guiText.font;
         defaultPointsFont = pointsTextField.guiText.font;
-        Vector2 size = style.CalcSize(new GUIContent(pointsTextField.guiText.text));
         pStyle = style;
-        vPSize = size;
+        vPSize = style.CalcSize(new GUIContent(pointsTextField.guiText.text));
 
         PointsTextPosition = pointsTextField.transform.position;
     }

@@ -164,11 +164,9 @@ public class ImportSpline : MonoBehaviour
 			int p;
 			int k;
 			
-			int length = half;
-			
-			for (int o = 0; o + length <= tPoints.Length; o += length)
+			for (int o = 0; o + half <= tPoints.Length; o += half)
 			{
-				for (p = StartPoint, k = 0; p < length; p++, k++)
+				for (p = StartPoint, k = 0; p < half; p++, k++)
 					tPoints[o + k] = tempPoints[o + p];
 				
 				for (p = 0; p < StartPoint; p++, k++)
@@ -181,11 +179,9 @@ public class ImportSpline : MonoBehaviour
 		{
 			Vector3[] tempPoints = (Vector3[])tPoints.Clone();
 			
-			int length = half;
-			
-			for (int o = 0; o + length <= tPoints.Length; o += length)
-			for (int i = 0; i < length; i++)
-				tPoints[o + i] = tempPoints[o + length - 1 - i];
+			for (int o = 0; o + half <= tPoints.Length; o += half)
+			for (int i = 0; i < half; i++)
+				tPoints[o + i] = tempPoints[o + half - 1 - i];
 		}
 		
 		// If closed track is enabled, then close the track
