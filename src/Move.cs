@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -256,7 +257,7 @@ public class Move : MonoBehaviour
 
 		temporaryAnimations = gameCharacter.GetComponentsInChildren<Animation>();
 
-		System.Collections.Generic.List<Animation> result = new System.Collections.Generic.List<Animation>();
+		List<Animation> result = new List<Animation>();
 		result.AddRange(temporaryAnimations);
 
 		wagonik = GameObject.Find ("wagonik");
